@@ -25,12 +25,13 @@ namespace UnstallGaltarexService
 
         /// <summary>
         /// Runs from the constructor, so the whole uninstall finishes before the window is ever
-        /// shown; closing here ends the app without displaying anything.
+        /// shown; the close is queued until the start has shown the window, as a window closed
+        /// in its constructor cannot be shown, and closing it ends the app.
         /// </summary>
         private void Initialize() 
         {
             this.UnstallMysqlService();
-            this.Close();
+            this.Dispatcher.BeginInvoke(new Action(this.Close));
         }
 
         #endregion
@@ -141,6 +142,7 @@ namespace UnstallGaltarexService
                     {
                         b = true;
                     }
+                    s.Dispose();
                 }
                 // Returns false both when no service matches and when the service list cannot be
                 // read.
@@ -163,24 +165,26 @@ namespace UnstallGaltarexService
             {
                 if (this.ServiceIsInstalled(MysqlServiceName))
                 {
-                    ServiceController s = new ServiceController(MysqlServiceName);
-                    // Only a Running service is stopped; a service in a pending state is left as
-                    // is and reported as not stopped.
-                    if (s.Status.ToString() == "Running")
+                    using (ServiceController s = new ServiceController(MysqlServiceName))
                     {
-                        s.Stop();
-                        // Waits up to ten seconds; on timeout this throws and the method returns
-                        // false.
-                        s.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 10));
-                        s.Refresh();
-                    }
-                    if (s.Status.ToString() == "Stopped")
-                    {
-                        return true;
-                    }
-                    else
-                    {
-                        return false;
+                        // Only a Running service is stopped; a service in a pending state is left as
+                        // is and reported as not stopped.
+                        if (s.Status.ToString() == "Running")
+                        {
+                            s.Stop();
+                            // Waits up to ten seconds; on timeout this throws and the method returns
+                            // false.
+                            s.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 10));
+                            s.Refresh();
+                        }
+                        if (s.Status.ToString() == "Stopped")
+                        {
+                            return true;
+                        }
+                        else
+                        {
+                            return false;
+                        }
                     }
 
                 }
